@@ -3,20 +3,9 @@ using System.Windows;
 using System.Data;
 using mapData;
 using MapInfo.Data;
-using MapInfo.Aggregates;
 using MapInfo.Tools;
-using MapInfo.Tables;
-using MapInfo.Mapping;
-using MapInfo.Topology;
-using MapInfo.Geometry;
-using MapInfo.Styles;
-using MapInfo.Engine;
 using ClassBasic;
 using ClassCS;
-using ClassUCPub;
-using MapInfo.Selection;
-using MapInfo.Data.Remote;
-using DevExpress.XtraEditors;
 
 namespace ClassSet
 {

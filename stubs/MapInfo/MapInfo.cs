@@ -1,0 +1,98 @@
+// Stand-in for the MapInfo engine, which is not to be had here: only the members that
+// ClassSet's csMap calls, with a table's features held in memory by a System.Data.DataTable
+// and read back in order.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using MapInfo.Data;
+
+namespace MapInfo.Data
+{
+    /// <summary>The features of one table within a selection.</summary>
+    public interface ITableFeatureCollection
+    {
+        Table Table { get; }
+    }
+
+    /// <summary>A map table; its rows are its features.</summary>
+    public class Table : ITableFeatureCollection
+    {
+        private readonly DataTable features;
+
+        public Table(DataTable features)
+        {
+            this.features = features;
+        }
+
+        Table ITableFeatureCollection.Table
+        {
+            get { return this; }
+        }
+
+        public MIDataReader ExecuteReader()
+        {
+            return new MIDataReader(features);
+        }
+    }
+
+    public class Key
+    {
+        public string Value { get; internal set; }
+    }
+
+    public class Feature
+    {
+        public Key Key { get; internal set; }
+    }
+
+    /// <summary>Reads a table's features in order.</summary>
+    public class MIDataReader
+    {
+        private readonly DataTable features;
+        private int row = -1;
+
+        internal MIDataReader(DataTable features)
+        {
+            this.features = features;
+        }
+
+        /// <summary>The table's columns; each one's ToString() is its name.</summary>
+        public DataColumnCollection Columns
+        {
+            get { return features.Columns; }
+        }
+
+        public Feature Current
+        {
+            get { return new Feature { Key = new Key { Value = row.ToString() } }; }
+        }
+
+        public bool Read()
+        {
+            return ++row < features.Rows.Count;
+        }
+
+        /// <summary>The value of the current feature; DBNull for a null value, an exception for a column the table lacks.</summary>
+        public object GetValue(string name)
+        {
+            return features.Rows[row][name];
+        }
+
+        public void Close()
+        {
+        }
+    }
+}
+
+namespace MapInfo.Tools
+{
+    public class FeatureSelectedEventArgs : EventArgs
+    {
+        public FeatureSelectedEventArgs(params ITableFeatureCollection[] selection)
+        {
+            Selection = new List<ITableFeatureCollection>(selection);
+        }
+
+        public List<ITableFeatureCollection> Selection { get; private set; }
+    }
+}
