@@ -38,7 +38,7 @@ namespace ClassSet
                         tbr = tt.Table.ExecuteReader();
                         while (tbr.Read())
                         {
-                            for (int i = 0; i < tbr.Columns.Count - 1; i++)
+                            for (int i = 0; i < tbr.Columns.Count; i++)
                             {
                                 pfilename = tbr.Columns[i].ToString();
                                 // The column name is matched without regard to case, so cSimCode,
