@@ -482,11 +482,10 @@ namespace ClassSet
             {
                 DataTable dt = new DataTable();
                 dt = this.GetDtKey("temp", "select max(mi_prinx) mi_prinx from 车辆线路");
-                if (dt.Rows.Count > 0)
+                // An empty table makes MAX return one row with a null value; id then stays 1,
+                // the same value a table whose highest key really is 1 gives back.
+                if (dt.Rows.Count > 0 && !(dt.Rows[0]["mi_prinx"] is DBNull))
                 {
-                    // An empty table makes MAX return one row with a null value, so int.Parse
-                    // throws and the catch shows a message; id then stays 1, the same value a
-                    // table whose highest key really is 1 gives back.
                     id = int.Parse(dt.Rows[0]["mi_prinx"].ToString());
                 }
             }
