@@ -121,11 +121,11 @@ namespace ClassSet.Tests
         [Fact]
         public void AlertUpdateMapsTypeAndCopiesGeometry()
         {
-            int[] expected = { -1, 0, 1, 0 };
-            foreach (int index in new[] { 0, 1, 2, 7 })
+            // 列表位置与ITYPE:0→-1,1→0,2→1,其他→0
+            foreach (int[] indexType in new[] { new[] { 0, -1 }, new[] { 1, 0 }, new[] { 2, 1 }, new[] { 7, 0 } })
             {
-                set.UpdateAlert("O'Brien", "m", "c", 1, new DateTime(2026, 1, 1, 8, 5, 0), new DateTime(2026, 1, 2, 17, 30, 0), index);
-                Assert.Equal(expected[Math.Min(index, 3)], Row("select itype from 区域报警 where mi_prinx=1")[0]);
+                set.UpdateAlert("O'Brien", "m", "c", 1, new DateTime(2026, 1, 1, 8, 5, 0), new DateTime(2026, 1, 2, 17, 30, 0), indexType[0]);
+                Assert.Equal(indexType[1], Row("select itype from 区域报警 where mi_prinx=1")[0]);
             }
             DataRow row = Row("select * from 区域报警 where mi_prinx=1");
             Assert.Equal(new object[] { "O'Brien", "m", "c", "Pen (3, 24, 12432) Brush (1, 0, 16777215)", 1, "0805", "1730" },
