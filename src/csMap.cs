@@ -28,14 +28,14 @@ namespace ClassSet
             string Pcarcode = "";
             string pobjid = "";
             string xjtm = "";
+            MIDataReader tbr = null;
             try
             {
-                MIDataReader tbr = null;
                 if (e.Selection.Count > 0)
                 {
                     foreach (ITableFeatureCollection tt in e.Selection)
                     {
-                        tbr = tt.Table.ExecuteReader();
+                        tbr = tt.ExecuteReader();
                         while (tbr.Read())
                         {
                             for (int i = 0; i < tbr.Columns.Count; i++)
@@ -54,14 +54,14 @@ namespace ClassSet
                                     try
                                     {
                                         // The car code is read in its own try block, so a table
-                                        // without cCarCode still yields SIM rows instead of
-                                        // failing the whole call.
+                                        // without cCarCode still yields SIM rows, with an empty
+                                        // car code, instead of failing the whole call.
                                         pCarcode = tbr.GetValue("cCarCode");
                                         xjtm = pCarcode.ToString();
                                     }
                                     catch
                                     {
-
+                                        xjtm = "";
                                     }
 
                                     // A feature with a null SIM code adds no row.

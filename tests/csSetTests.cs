@@ -204,5 +204,20 @@ namespace ClassSet.Tests
             narrow.Columns.Add("cCarCode");
             Assert.Equal(2, map.mapCarSelect(new FeatureSelectedEventArgs(new Table(features)), 0, narrow));
         }
+
+        [Fact]
+        public void MapSelectReadsOnlyTheSelectedFeaturesAndNoEarlierCarCode()
+        {
+            DataTable features = Pairs();
+            features.Rows.Add("A1", "139");
+            features.Rows.Add("A2", "138");
+            DataTable simOnly = new DataTable();
+            simOnly.Columns.Add("cSimCode");
+            simOnly.Rows.Add("137");
+            DataTable pdt = Pairs();
+            Assert.Equal(1, new csMap().mapCarSelect(new FeatureSelectedEventArgs(new Table(features).Select(1), new Table(simOnly)), 0, pdt));
+            Assert.Equal("A2,", Col(pdt, "cCarCode"));
+            Assert.Equal("138,137", Col(pdt, "cSimCode"));
+        }
     }
 }

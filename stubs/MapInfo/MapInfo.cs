@@ -1,9 +1,10 @@
 // Stand-in for the MapInfo engine, which is not to be had here: only the members that
 // ClassSet's csMap calls, with a table's features held in memory by a System.Data.DataTable
-// and read back in order.
+// and a selection read back in order.
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using MapInfo.Data;
 
 namespace MapInfo.Data
@@ -12,9 +13,12 @@ namespace MapInfo.Data
     public interface ITableFeatureCollection
     {
         Table Table { get; }
+
+        /// <summary>Reads the selected features only.</summary>
+        MIDataReader ExecuteReader();
     }
 
-    /// <summary>A map table; its rows are its features.</summary>
+    /// <summary>A map table; its rows are its features. As a selection it holds all of them.</summary>
     public class Table : ITableFeatureCollection
     {
         private readonly DataTable features;
@@ -31,7 +35,31 @@ namespace MapInfo.Data
 
         public MIDataReader ExecuteReader()
         {
-            return new MIDataReader(features);
+            return new MIDataReader(features, Enumerable.Range(0, features.Rows.Count).ToArray());
+        }
+
+        /// <summary>The features at these row numbers, as a selection.</summary>
+        public ITableFeatureCollection Select(params int[] rows)
+        {
+            return new Selection(this, rows);
+        }
+
+        private class Selection : ITableFeatureCollection
+        {
+            private readonly int[] rows;
+
+            public Selection(Table table, int[] rows)
+            {
+                Table = table;
+                this.rows = rows;
+            }
+
+            public Table Table { get; private set; }
+
+            public MIDataReader ExecuteReader()
+            {
+                return new MIDataReader(Table.features, rows);
+            }
         }
     }
 
@@ -45,15 +73,17 @@ namespace MapInfo.Data
         public Key Key { get; internal set; }
     }
 
-    /// <summary>Reads a table's features in order.</summary>
+    /// <summary>Reads the given features of a table in order.</summary>
     public class MIDataReader
     {
         private readonly DataTable features;
+        private readonly int[] rows;
         private int row = -1;
 
-        internal MIDataReader(DataTable features)
+        internal MIDataReader(DataTable features, int[] rows)
         {
             this.features = features;
+            this.rows = rows;
         }
 
         /// <summary>The table's columns; each one's ToString() is its name.</summary>
@@ -64,18 +94,18 @@ namespace MapInfo.Data
 
         public Feature Current
         {
-            get { return new Feature { Key = new Key { Value = row.ToString() } }; }
+            get { return new Feature { Key = new Key { Value = rows[row].ToString() } }; }
         }
 
         public bool Read()
         {
-            return ++row < features.Rows.Count;
+            return ++row < rows.Length;
         }
 
         /// <summary>The value of the current feature; DBNull for a null value, an exception for a column the table lacks.</summary>
         public object GetValue(string name)
         {
-            return features.Rows[row][name];
+            return features.Rows[rows[row]][name];
         }
 
         public void Close()
