@@ -24,7 +24,7 @@ create table dictcar (nocar integer primary key, csimcodesmall text, nodept inte
   imaintainmile integer, noparent integer, ilk integer, imile integer, iyx integer, iacc integer, isd integer,
   ikc integer, bcarphoto bytea);
 create table gps_usercardict (ino_user integer, nocar integer, primary key (ino_user, nocar));
-create view uv_gps_dictcar as select nocar, ccarcode, nocompany, nodept from dictcar;
+create view uv_gps_dictcar as select nocar, ccarcode, nocompany, nodept, noparent from dictcar;
 create table rela_gpscar_area (areami_prinx integer, ccarcode text, primary key (areami_prinx, ccarcode));
 create table gps_car_sensitivearea (mi_prinx integer, ccarcode text, primary key (mi_prinx, ccarcode));
 create table gps_car_parking (mi_prinx integer, ccarcode text, primary key (mi_prinx, ccarcode));

@@ -18,11 +18,11 @@ namespace ClassBasic
         }
 
         /// <summary>
-        /// 查询,返回以tableName命名并带主键的DataTable
+        /// 查询,返回以tableName命名并带主键的DataTable;values依次作为参数@p0、@p1…
         /// </summary>
-        public DataTable GetDtKey(string tableName, string sql)
+        public DataTable GetDtKey(string tableName, string sql, params object[] values)
         {
-            return Fill(tableName, sql, MissingSchemaAction.AddWithKey);
+            return Fill(tableName, sql, MissingSchemaAction.AddWithKey, values);
         }
 
         /// <summary>
@@ -38,13 +38,17 @@ namespace ClassBasic
             }
         }
 
-        private DataTable Fill(string tableName, string sql, MissingSchemaAction action)
+        private DataTable Fill(string tableName, string sql, MissingSchemaAction action, params object[] values)
         {
             DataTable dt = new DataTable(tableName);
             using (NpgsqlConnection conn = Connection())
             using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(sql, conn))
             {
                 da.MissingSchemaAction = action;
+                for (int i = 0; i < values.Length; i++)
+                {
+                    da.SelectCommand.Parameters.AddWithValue("p" + i, values[i]);
+                }
                 da.Fill(dt);
             }
             return dt;

@@ -87,8 +87,7 @@ namespace ClassSet
             DataTable dt = new DataTable();
             try
             {
-                // pNoParent is not used, so the whole view is returned whatever value is passed.
-                dt = this.GetDtKey("DictCar", "select * from UV_GPS_DICTCAR");
+                dt = this.GetDtKey("DictCar", "select * from UV_GPS_DICTCAR where NoParent=@p0", pNoParent);
              
 
             }

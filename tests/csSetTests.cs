@@ -57,9 +57,10 @@ namespace ClassSet.Tests
         }
 
         [Fact]
-        public void BranchCarsAreTheWholeView()
+        public void BranchCarsAreThoseOfTheBranch()
         {
-            Assert.Equal(3, set.getDictCar(99).Rows.Count);
+            Assert.Equal("京A003", Col(set.getDictCar(2), "ccarcode"));
+            Assert.Equal(2, set.getDictCar(1).Rows.Count);
         }
 
         [Fact]
