@@ -12,8 +12,6 @@ namespace MapInfo.Data
     /// <summary>The features of one table within a selection.</summary>
     public interface ITableFeatureCollection
     {
-        Table Table { get; }
-
         /// <summary>Reads the selected features only.</summary>
         MIDataReader ExecuteReader();
     }
@@ -26,11 +24,6 @@ namespace MapInfo.Data
         public Table(DataTable features)
         {
             this.features = features;
-        }
-
-        Table ITableFeatureCollection.Table
-        {
-            get { return this; }
         }
 
         public MIDataReader ExecuteReader()
@@ -46,19 +39,18 @@ namespace MapInfo.Data
 
         private class Selection : ITableFeatureCollection
         {
+            private readonly Table table;
             private readonly int[] rows;
 
             public Selection(Table table, int[] rows)
             {
-                Table = table;
+                this.table = table;
                 this.rows = rows;
             }
 
-            public Table Table { get; private set; }
-
             public MIDataReader ExecuteReader()
             {
-                return new MIDataReader(Table.features, rows);
+                return new MIDataReader(table.features, rows);
             }
         }
     }
