@@ -95,6 +95,7 @@ namespace ClassSet
             }
             catch
             {
+                if (tbr != null) tbr.Close();
                 return 2;
             }
         }
