@@ -46,7 +46,6 @@ namespace ClassSet
                                 if (pfilename.ToUpper() == "cSimCode".ToUpper())
                                 {
                                     Object pvalue;
-                                    Object pCarcode = null;
                                     pvalue = tbr.GetValue("cSimCode");
 
                                     Pcarcode = pvalue.ToString();
@@ -56,8 +55,7 @@ namespace ClassSet
                                         // The car code is read in its own try block, so a table
                                         // without cCarCode still yields SIM rows, with an empty
                                         // car code, instead of failing the whole call.
-                                        pCarcode = tbr.GetValue("cCarCode");
-                                        xjtm = pCarcode.ToString();
+                                        xjtm = tbr.GetValue("cCarCode").ToString();
                                     }
                                     catch
                                     {
