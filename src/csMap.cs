@@ -24,10 +24,10 @@ namespace ClassSet
             // supply a table whose first two columns take the car code and the SIM code, in that
             // order.
             pdt.Rows.Clear();
-            string pfilename = "";
-            string Pcarcode = "";
+            string pfieldname = "";
+            string psimcode = "";
             string pobjid = "";
-            string xjtm = "";
+            string pcarcode = "";
             MIDataReader tbr = null;
             try
             {
@@ -40,26 +40,26 @@ namespace ClassSet
                         {
                             for (int i = 0; i < tbr.Columns.Count; i++)
                             {
-                                pfilename = tbr.Columns[i].ToString();
+                                pfieldname = tbr.Columns[i].ToString();
                                 // The column name is matched without regard to case, so cSimCode,
                                 // CSIMCODE and similar spellings all count.
-                                if (pfilename.ToUpper() == "cSimCode".ToUpper())
+                                if (pfieldname.ToUpper() == "cSimCode".ToUpper())
                                 {
                                     Object pvalue;
                                     pvalue = tbr.GetValue("cSimCode");
 
-                                    Pcarcode = pvalue.ToString();
+                                    psimcode = pvalue.ToString();
                                     pobjid = tbr.Current.Key.Value;
                                     try
                                     {
                                         // The car code is read in its own try block, so a table
                                         // without cCarCode still yields SIM rows, with an empty
                                         // car code, instead of failing the whole call.
-                                        xjtm = tbr.GetValue("cCarCode").ToString();
+                                        pcarcode = tbr.GetValue("cCarCode").ToString();
                                     }
                                     catch
                                     {
-                                        xjtm = "";
+                                        pcarcode = "";
                                     }
 
                                     // A feature with a null SIM code adds no row.
@@ -71,7 +71,7 @@ namespace ClassSet
                                     {
                                         DataRow dr = pdt.NewRow();
                                         // The value order must match the column order of pdt.
-                                        dr.ItemArray = new Object[] { xjtm,Pcarcode};
+                                        dr.ItemArray = new Object[] { pcarcode,psimcode};
                                         pdt.Rows.Add(dr);
                                     }
 
