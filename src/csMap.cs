@@ -26,7 +26,6 @@ namespace ClassSet
             pdt.Rows.Clear();
             string pfieldname = "";
             string psimcode = "";
-            string pobjid = "";
             string pcarcode = "";
             MIDataReader tbr = null;
             try
@@ -49,7 +48,6 @@ namespace ClassSet
                                     pvalue = tbr.GetValue("cSimCode");
 
                                     psimcode = pvalue.ToString();
-                                    pobjid = tbr.Current.Key.Value;
                                     try
                                     {
                                         // The car code is read in its own try block, so a table

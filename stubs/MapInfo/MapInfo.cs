@@ -55,16 +55,6 @@ namespace MapInfo.Data
         }
     }
 
-    public class Key
-    {
-        public string Value { get; internal set; }
-    }
-
-    public class Feature
-    {
-        public Key Key { get; internal set; }
-    }
-
     /// <summary>Reads the given features of a table in order.</summary>
     public class MIDataReader
     {
@@ -82,11 +72,6 @@ namespace MapInfo.Data
         public DataColumnCollection Columns
         {
             get { return features.Columns; }
-        }
-
-        public Feature Current
-        {
-            get { return new Feature { Key = new Key { Value = rows[row].ToString() } }; }
         }
 
         public bool Read()
