@@ -260,7 +260,6 @@ namespace ClassSet
         /// <returns></returns>
         public DataTable ReturnDictDetCar(int pnocompany,int pnodept)
         {
-            DataTable dt = new DataTable();
             string sqlWhere = "SELECT * FROM UV_GPS_DICTCAR WHERE 1=1";
             // Zero or less skips that filter. There is no try here, so query errors go to the
             // caller.
@@ -273,8 +272,7 @@ namespace ClassSet
                 sqlWhere = sqlWhere + " AND NoDept=" + pnodept;
             }
             sqlWhere = sqlWhere + " ORDER BY CCARCODE";
-            dt = this.GetDtKey("DictCar",sqlWhere );            
-            return dt;
+            return this.GetDtKey("DictCar", sqlWhere);
         }
         #endregion
 
@@ -479,8 +477,7 @@ namespace ClassSet
             int id = 1;
             try
             {
-                DataTable dt = new DataTable();
-                dt = this.GetDtKey("temp", "select max(mi_prinx) mi_prinx from 车辆线路");
+                DataTable dt = this.GetDtKey("temp", "select max(mi_prinx) mi_prinx from 车辆线路");
                 // An empty table makes MAX return one row with a null value; id then stays 1,
                 // the same value a table whose highest key really is 1 gives back.
                 if (dt.Rows.Count > 0 && !(dt.Rows[0]["mi_prinx"] is DBNull))
