@@ -16,42 +16,31 @@ namespace MapInfo.Data
         MIDataReader ExecuteReader();
     }
 
-    /// <summary>A map table; its rows are its features. As a selection it holds all of them.</summary>
+    /// <summary>A map table; its rows are its features. As a selection it holds all of them, or the rows that Select names.</summary>
     public class Table : ITableFeatureCollection
     {
         private readonly DataTable features;
+        private readonly int[] rows;
 
-        public Table(DataTable features)
+        public Table(DataTable features) : this(features, null)
+        {
+        }
+
+        private Table(DataTable features, int[] rows)
         {
             this.features = features;
+            this.rows = rows;
         }
 
         public MIDataReader ExecuteReader()
         {
-            return new MIDataReader(features, Enumerable.Range(0, features.Rows.Count).ToArray());
+            return new MIDataReader(features, rows ?? Enumerable.Range(0, features.Rows.Count).ToArray());
         }
 
         /// <summary>The features at these row numbers, as a selection.</summary>
         public ITableFeatureCollection Select(params int[] rows)
         {
-            return new Selection(this, rows);
-        }
-
-        private class Selection : ITableFeatureCollection
-        {
-            private readonly Table table;
-            private readonly int[] rows;
-
-            public Selection(Table table, int[] rows)
-            {
-                this.table = table;
-                this.rows = rows;
-            }
-
-            public MIDataReader ExecuteReader()
-            {
-                return new MIDataReader(table.features, rows);
-            }
+            return new Table(features, rows);
         }
     }
 
